@@ -1,0 +1,7 @@
+//Stand-in For Unity's UI Text
+namespace UnityEngine.UI;
+
+public class Text : Behaviour
+{
+    public string text;
+}
