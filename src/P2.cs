@@ -70,7 +70,7 @@ public class P2 : NetworkBehaviour
 
 
     //***************************MOVEMENT STUFFS***************************************
-    [ServerRpc(RequireOwnership = false)]
+    [ServerRpc]
     private void RequestMoveServerRpc(Vector2 direction)
     {
         //Checking Every Client's Movement Path From SeverSide
@@ -80,7 +80,7 @@ public class P2 : NetworkBehaviour
         }
 
         //Move Function To Be Called On The Server!!!!
-        Move(direction);
+        Move(direction.normalized);
     }
 
     [ClientRpc]
@@ -185,9 +185,9 @@ public class P2 : NetworkBehaviour
 
     //***************************ENEMY EFFECTS STUFFS***************************************
     [ServerRpc(RequireOwnership = false)]
-    public void ReduceEnergyServerRpc(short reduceEnergyAmount)
+    public void ReduceEnergyServerRpc(short reduceEnergyAmount, ServerRpcParams rpcParams = default)
     {
-        if (NetworkManager == null || !NetworkManager.IsListening)
+        if (NetworkManager == null || !NetworkManager.IsListening || rpcParams.Receive.SenderClientId != NetworkManager.ServerClientId)
         {
             return;
         }

@@ -5,10 +5,13 @@ namespace Unity.Netcode;
 
 public class ServerRpcAttribute : Attribute { public bool RequireOwnership = true; }
 public class ClientRpcAttribute : Attribute { }
+public struct ServerRpcParams { public ServerRpcReceiveParams Receive; }
+public struct ServerRpcReceiveParams { public ulong SenderClientId; }
 
 public class NetworkManager : MonoBehaviour
 {
     public static NetworkManager Singleton;
+    public const ulong ServerClientId = 0;
     public bool IsListening, IsServer;
 
     public void StartHost()

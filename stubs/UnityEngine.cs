@@ -42,7 +42,7 @@ public static class Input
 public static class Debug
 {
     public static void Log(object message) => Console.WriteLine(message);
-    public static void DrawRay(Vector3 start, Vector3 direction, Color color, float duration) { } //No Renderer Here
+    public static void DrawRay(Vector3 start, Vector3 direction, Color color, float duration) { }
 }
 
 public class WaitForSeconds(float seconds)
@@ -147,7 +147,6 @@ public static class Engine
 
     internal static List<T> All<T>() => Scene.SelectMany(g => g.components).OfType<T>().ToList();
 
-    //Runs To The Next Yield
     internal static void Run(IEnumerator routine)
     {
         if (routine.MoveNext()) routines.Add((routine, (routine.Current as WaitForSeconds)?.seconds ?? 0));
