@@ -93,9 +93,7 @@ public class P2 : NetworkBehaviour
         this.energy = energy;
         this.maxEnergy = maxEnergy;
 
-        Vector2 direction = new();
-        Vector2 velocity = newPosition - (Vector2)transform.position;
-        direction = velocity.normalized;
+        Vector2 direction = (newPosition - (Vector2)transform.position).normalized;
 
         transform.position = newPosition;
 
