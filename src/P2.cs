@@ -158,7 +158,7 @@ public class P2 : NetworkBehaviour
         else if (other.tag == "mobs")
         {
             ReduceEnergyServerRpc(other.GetComponent<Effects>().energyReduction);
-            GameObject.Find("MasterGameManager").GetComponent<MasterGameManager>().SpawnItemCard((Vector2)other.transform.position);
+            GameObject.Find("MasterGameManager").GetComponent<MasterGameManager>().SpawnItemCard(other.transform.position);
         }
     }
 
